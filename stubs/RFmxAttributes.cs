@@ -136,7 +136,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
                 throw new ArgumentException($"{text} is not {(Value is long ? "an integer" : "a number")}");
             }
             number = rangeChecker.Check(number);
-            return Value is long ? (long)number : number;
+            return Value is long ? (object)(long)number : number;
         }
     }
 
