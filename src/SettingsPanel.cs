@@ -30,12 +30,12 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Acp.Internal
         };
 
         /// <summary>
-        /// Holds the sweep-time auto pair, not an RBW pair, so the RBW group in tier 2 shows the
-        /// sweep-time auto control as well as the RBW filter type.
+        /// Holds the RBW auto pair, so the RBW group in tier 2 shows Auto RBW with RBW, then the
+        /// RBW filter type.
         /// </summary>
         private static readonly List<(string FlagTag, string PropertyTag)> Tier2RBWTagsWithAutoSwitch = new List<(string FlagTag, string PropertyTag)>
         {
-            (AttributeTag.LTEACPSweepTimeAuto.ToString(), AttributeTag.LTEACPSweepTimeInterval.ToString())
+            (AttributeTag.AutoRbw.ToString(), AttributeTag.LTEACPRBWFilterBandwidth.ToString())
         };
 
         private static readonly List<(string FlagTag, string PropertyTag)> SweepTimeTagsWithAutoSwitch = new List<(string FlagTag, string PropertyTag)>
@@ -149,8 +149,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Acp.Internal
                 rbwAttributes.AddRange(tierTwoSettingsPanelBuilder.CreateViewModelAttributesFromTags(EnumerableHelper.ToEnumerable(AttributeTag.LTEACPRBWFilterType.ToString()), attributeDictionary));
                 finalList.AddRange(tierTwoSettingsPanelBuilder.CreateGroupWithAttributes(RBWGroup, rbwAttributes));
 
-                // The sweep time composite is built again here; the same tags were already given
-                // to the RBW group.
+                // The sweep time composite gets a group of its own.
                 var sweepTimeAttributeList = tierTwoSettingsPanelBuilder.CreateAutoCompositeViewModelAttributes(attributeDictionary, SweepTimeTagsWithAutoSwitch);
 
                 //create a sweep time group and put it into the finalList
