@@ -100,7 +100,7 @@ namespace LteAcpExample
         }
 
         /// <summary>Each attribute, then each collection's count before its instances (which the count sizes).</summary>
-        private static void Visit(IEnumerable<IDriverAttribute> attributes, IEnumerable<IRepeatedAttributesCollection> collections, Action<IRFmxAttribute> action)
+        public static void Visit(IEnumerable<IDriverAttribute> attributes, IEnumerable<IRepeatedAttributesCollection> collections, Action<IRFmxAttribute> action)
         {
             attributes.Cast<IRFmxAttribute>().ToList().ForEach(action);
             foreach (IRepeatedAttributesCollection collection in collections)

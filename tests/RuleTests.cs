@@ -84,15 +84,11 @@ namespace LteAcp.Tests
         public void EverySettingHasAnIdOfItsOwnAtItsSelector()
         {
             host.Apply("Number of Subblocks", "2");
-            IEnumerable<IRFmxAttribute> settings = All(host.Measurement.Attributes, host.Measurement.RepeatedAttributesCollections)
-                .Cast<IRFmxAttribute>().Where(setting => setting.Ids.Count == 1 && setting.Ids[0] != 0);
+            List<IRFmxAttribute> settings = new List<IRFmxAttribute>();
+            Host.Visit(host.Measurement.Attributes, host.Measurement.RepeatedAttributesCollections, settings.Add);
 
-            Assert.All(settings.GroupBy(setting => (setting.SelectorString, setting.Ids[0])), group => Assert.Single(group));
-        }
-
-        private static IEnumerable<IDriverAttribute> All(IEnumerable<IDriverAttribute> attributes, IEnumerable<IRepeatedAttributesCollection> collections)
-        {
-            return attributes.Concat(collections.SelectMany(collection => collection.Instances.SelectMany(instance => All(instance.Attributes, instance.Collections)).Append(collection.CountAttribute)));
+            IEnumerable<IRFmxAttribute> singleIdSettings = settings.Where(setting => setting.Ids.Count == 1 && setting.Ids[0] != 0);
+            Assert.All(singleIdSettings.GroupBy(setting => (setting.SelectorString, setting.Ids[0])), group => Assert.Single(group));
         }
     }
 }
