@@ -306,6 +306,10 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
                 get
                 {
                     int count = Math.Max(0, Convert.ToInt32(CountAttribute.Value));
+                    if (instances.Count == count && IndexAttribute.Lookup.Count == count)
+                    {
+                        return instances;
+                    }
                     if (instances.Count > count)
                     {
                         instances.RemoveRange(count, instances.Count - count);
