@@ -109,10 +109,6 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Acp.Internal
         {
             var viewModelAttributes = new List<IViewModelAttribute>();
 
-            // Sweep time auto and interval are added as one composite and again as plain row tags
-            // below, so both appear in tier 1.
-            viewModelAttributes.AddRange(tierOneSettingsPanelBuilder.CreateAutoCompositeViewModelAttributes(attributeDictionary, SweepTimeTagsWithAutoSwitch));
-
             viewModelAttributes.AddRange(tierOneSettingsPanelBuilder.CreateViewModelAttributesFromTags(Tier1Tags.Select(
                 row => row.Select(
                     column => column.ToString())), attributeDictionary));

@@ -120,7 +120,7 @@ namespace LteAcp.Tests
 
             IEnumerable<IViewModelAttribute> tier1 = host.Measurement.SettingsPanel.CreateTier1ViewModelAttributes(host.PanelBuilder, attributes, collections);
             Assert.Equal(
-                new[] { "(Auto Sweep Time, Sweep Time)", "(RBW, RBW Filter Type)", "(Auto Sweep Time, Sweep Time)", "(Averaging Enabled, Averaging Count)" },
+                new[] { "(RBW, RBW Filter Type)", "(Auto Sweep Time, Sweep Time)", "(Averaging Enabled, Averaging Count)" },
                 tier1.Select(Describe));
 
             IEnumerable<IViewModelAttribute> tier2 = host.Measurement.SettingsPanel.CreateTierTwoListItems(host.PanelBuilder, attributes, collections).Single().CreateViewModelAttributes();
