@@ -45,11 +45,9 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
         IEnumerable<IInstrumentPanelsTierTwoListItem> CreateTierTwoListItems(ITierTwoSettingsPanelBuilder tierTwoSettingsPanelBuilder, Dictionary<string, IDriverAttribute> attributeDictionary, Dictionary<string, IRepeatedAttributesCollection> attributeCollectionDictionary);
     }
 
-    /// <summary>Builds tier 1: rows of attributes and auto composites.</summary>
+    /// <summary>Builds tier 1: rows of attributes.</summary>
     public interface ITierOneSettingsPanelBuilder
     {
-        IEnumerable<IViewModelAttribute> CreateAutoCompositeViewModelAttributes(Dictionary<string, IDriverAttribute> attributeDictionary, List<(string FlagTag, string PropertyTag)> tagsWithAutoSwitch);
-
         IEnumerable<IViewModelAttribute> CreateViewModelAttributesFromTags(IEnumerable<IEnumerable<string>> rows, Dictionary<string, IDriverAttribute> attributeDictionary);
     }
 
