@@ -71,7 +71,7 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
         /// <summary>One unlabelled composite per pair: the auto switch with the setting it drives.</summary>
         public IEnumerable<IViewModelAttribute> CreateAutoCompositeViewModelAttributes(Dictionary<string, IDriverAttribute> attributeDictionary, List<(string FlagTag, string PropertyTag)> tagsWithAutoSwitch)
         {
-            return tagsWithAutoSwitch.SelectMany(pair => Group(null, Leaves(attributeDictionary, new[] { pair.FlagTag, pair.PropertyTag })));
+            return CreateViewModelAttributesFromTags(tagsWithAutoSwitch.Select(pair => new[] { pair.FlagTag, pair.PropertyTag }), attributeDictionary);
         }
 
         /// <summary>One unlabelled row per inner list.</summary>
