@@ -25,7 +25,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Acp.Internal
             // at least one subblock. Asking for zero subblocks falls outside that range, and the
             // value is coerced rather than rejected.
             IRFmxAttribute numberOfSubblocks = AttributeFactory.CreateIntegerCoercibleAttribute(
-                accessir: AttributeAccessBehavior.Settable,
+                access: AttributeAccessBehavior.Settable,
                 updateBehavior: UpdateBehavior.DoNotUpdateAfterCommit,
                 id: 3145763,
                 channelDimensionLookup: new Dictionary<string, int>() { { "LTESignal", 0 } },
@@ -44,7 +44,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Acp.Internal
             // the instance. Its enum text starts with the single entry 0 and is read through a
             // custom getter.
             IDriverAttribute subblockIndex = AttributeFactory.CreateEnumAttribute<long>(
-                accessir: AttributeAccessBehavior.MonitorModeReadOnly,
+                access: AttributeAccessBehavior.MonitorModeReadOnly,
                 updateBehavior: UpdateBehavior.UpdateAfterCommit,
                 id: 0,
                 channelDimensionLookup: new Dictionary<string, int>() { { "LTESignal", 0 } },
@@ -127,7 +127,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Acp.Internal
             // This attribute is read-only and has an unbounded range. Its default of 0 Hz is a
             // placeholder until the measurement reports a value.
             IDriverAttribute subblockIntegrationBandwidth = AttributeFactory.CreateDoubleAttribute(
-                accessir: AttributeAccessBehavior.Gettable,
+                access: AttributeAccessBehavior.Gettable,
                 updateBehavior: UpdateBehavior.DoNotUpdateAfterCommit,
                 id: 3149887,
                 channelDimensionLookup: new Dictionary<string, int>() { { "LTESignal", 0 }, { "LTEsubblock", index } },
@@ -154,7 +154,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Acp.Internal
             // The EUTRA and GSM offset counts may be 0, unlike the subblock and carrier counts, so
             // a subblock can have no offsets of that kind. Each count defaults to 1.
             IDriverAttribute numberOfEUTRAOffsets = AttributeFactory.CreateIntegerAttribute(
-                accessir: AttributeAccessBehavior.Settable,
+                access: AttributeAccessBehavior.Settable,
                 updateBehavior: UpdateBehavior.DoNotUpdateAfterCommit,
                 id: 3149883,
                 channelDimensionLookup: new Dictionary<string, int>() { { "LTESignal", 0 }, { "LTEsubblock", index } },
@@ -170,7 +170,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Acp.Internal
             attributes.Add(numberOfEUTRAOffsets);
 
             IDriverAttribute numberOfGsmOffsets = AttributeFactory.CreateIntegerAttribute(
-                accessir: AttributeAccessBehavior.Settable,
+                access: AttributeAccessBehavior.Settable,
                 updateBehavior: UpdateBehavior.DoNotUpdateAfterCommit,
                 id: 3149890,
                 channelDimensionLookup: new Dictionary<string, int>() { { "LTESignal", 0 }, { "LTEsubblock", index } },
@@ -195,7 +195,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Acp.Internal
             // The range starts at 1 Hz, so a carrier integration bandwidth of zero or less is
             // outside range. The default is 9e6 Hz, which is 9 MHz.
             IDriverAttribute integrationBandwidth = AttributeFactory.CreateDoubleAttribute(
-                accessir: AttributeAccessBehavior.Gettable,
+                access: AttributeAccessBehavior.Gettable,
                 updateBehavior: UpdateBehavior.DoNotUpdateAfterCommit,
                 id: 3149829,
                 channelDimensionLookup: AttributeUtility.AppendSelectorString(parentIndexAttribute, "LTEcarrier", index),
@@ -223,7 +223,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Acp.Internal
             // This offset frequency is read-only and is not limited in either direction, so
             // negative offsets are accepted. The default is 1e7 Hz, which is 10 MHz.
             IDriverAttribute frequency = AttributeFactory.CreateDoubleAttribute(
-                accessir: AttributeAccessBehavior.Gettable,
+                access: AttributeAccessBehavior.Gettable,
                 updateBehavior: UpdateBehavior.DoNotUpdateAfterCommit,
                 id: 3149834,
                 channelDimensionLookup: AttributeUtility.AppendSelectorString(parentIndexAttribute, "LTEoffset", index),
@@ -242,7 +242,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Acp.Internal
 
             // The range starts at 1 Hz and has no upper limit. The default is 9 MHz.
             IDriverAttribute integrationBandwidth = AttributeFactory.CreateDoubleAttribute(
-                accessir: AttributeAccessBehavior.Gettable,
+                access: AttributeAccessBehavior.Gettable,
                 updateBehavior: UpdateBehavior.DoNotUpdateAfterCommit,
                 id: 3149838,
                 channelDimensionLookup: AttributeUtility.AppendSelectorString(parentIndexAttribute, "LTEoffset", index),
@@ -281,7 +281,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Acp.Internal
             // The carrier count has a range of 1 to int.MaxValue, so every subblock holds at least
             // one carrier.
             IRFmxAttribute numberOfCarriers = AttributeFactory.CreateIntegerCoercibleAttribute(
-                accessir: AttributeAccessBehavior.Settable,
+                access: AttributeAccessBehavior.Settable,
                 updateBehavior: UpdateBehavior.DoNotUpdateAfterCommit,
                 id: 3145743,
                 channelDimensionLookup: new Dictionary<string, int>() { { "LTESignal", 0 }, { "LTEsubblock", index } },
@@ -297,7 +297,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Acp.Internal
                 usesCustomGetValue: true);
 
             IDriverAttribute carrierIndex = AttributeFactory.CreateEnumAttribute<long>(
-                accessir: AttributeAccessBehavior.MonitorModeReadOnly,
+                access: AttributeAccessBehavior.MonitorModeReadOnly,
                 updateBehavior: UpdateBehavior.UpdateAfterCommit,
                 id: 0,
                 channelDimensionLookup: new Dictionary<string, int>() { { "LTESignal", 0 }, { "LTEsubblock", index } },
@@ -330,7 +330,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Acp.Internal
             // here must stay in step with the ids of those count attributes; if one is changed
             // there and not here, the offset count drifts from the counts the user set.
             IDriverAttribute numberOfOffsets = AttributeFactory.CreateCumulativeIntegerAttribute(
-                    accessir: AttributeAccessBehavior.Gettable,
+                    access: AttributeAccessBehavior.Gettable,
                     updateBehavior: UpdateBehavior.DoNotUpdateAfterCommit,
                     ids: new int[]
                         {
@@ -347,7 +347,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Acp.Internal
                     defaultValue: 1);
 
             IDriverAttribute offsetIndex = AttributeFactory.CreateEnumAttribute<long>(
-                accessir: AttributeAccessBehavior.MonitorModeReadOnly,
+                access: AttributeAccessBehavior.MonitorModeReadOnly,
                 updateBehavior: UpdateBehavior.UpdateAfterCommit,
                 id: 0,
                 channelDimensionLookup: subblockSelector,

@@ -18,7 +18,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Acp.Internal
             // not. It is shown only while ACP is enabled, and its units follow the PowerUnits
             // attribute.
             measurementResults.Add(AttributeFactory.CreateDoubleAttribute(
-                accessir: AttributeAccessBehavior.Gettable,
+                access: AttributeAccessBehavior.Gettable,
                 updateBehavior: UpdateBehavior.DoNotUpdateAfterCommit,
                 id: 3149858,
                 channelDimensionLookup: new Dictionary<string, int>() { { "LTESignal", 0 }, { "LTEResult", 0 } },

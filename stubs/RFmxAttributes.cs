@@ -166,9 +166,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             return new RFmxAttribute(IsSettable(access), new[] { id }, channelDimensionLookup, displayName, displayDescription, displayFolder, stateChecker, Convert.ToInt64(defaultValue), lookup: ToLookup(enumeration));
         }
 
-        public static IRFmxAttribute CreateEnumAttribute<T>(AttributeAccessBehavior accessir, UpdateBehavior updateBehavior, int id, Dictionary<string, int> channelDimensionLookup, bool requiresInstalledPersonality, bool isInvalidatedBySelfCalibration, string name, string tag, string folderUnlocalized, IStateChecker stateChecker, Dictionary<T, string> enumTextLookup, T defaultValue, bool usesCustomGetValue, bool usesCustomSetValue)
+        public static IRFmxAttribute CreateEnumAttribute<T>(AttributeAccessBehavior access, UpdateBehavior updateBehavior, int id, Dictionary<string, int> channelDimensionLookup, bool requiresInstalledPersonality, bool isInvalidatedBySelfCalibration, string name, string tag, string folderUnlocalized, IStateChecker stateChecker, Dictionary<T, string> enumTextLookup, T defaultValue, bool usesCustomGetValue, bool usesCustomSetValue)
         {
-            return new RFmxAttribute(IsSettable(accessir), new[] { id }, channelDimensionLookup, name, tag, folderUnlocalized, stateChecker, Convert.ToInt64(defaultValue), lookup: ToLookup(enumTextLookup));
+            return new RFmxAttribute(IsSettable(access), new[] { id }, channelDimensionLookup, name, tag, folderUnlocalized, stateChecker, Convert.ToInt64(defaultValue), lookup: ToLookup(enumTextLookup));
         }
 
         public static IRFmxAttribute CreateDoubleAttribute(AttributeAccess access, UpdateBehavior previousInstancesDependency, int id, Dictionary<string, int> channelDimensionLookup, bool isSelectorStringRequired, bool isResettable, string displayName, string displayDescription, string displayFolder, IStateChecker stateChecker, double defaultValue, IUnitsChecker unitsChecker, DefaultDoubleRangeChecker rangeChecker, DoubleFormatter formatter, bool shouldQueryValueRange)
@@ -181,14 +181,14 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             return CreateDoubleAttribute(access, previousInstancesDependency, id, channelDimensionLookup, isSelectorStringRequired, isResettable, displayName, displayDescription, displayFolder, stateChecker, defaultValue, unitsChecker, rangeChecker, new DoubleFormatter(defaultSignificantDigits, formattingMode), shouldQueryValueRange);
         }
 
-        public static IRFmxAttribute CreateDoubleAttribute(AttributeAccessBehavior accessir, UpdateBehavior updateBehavior, int id, Dictionary<string, int> channelDimensionLookup, bool isInvalidatedBySelfCalibration, bool shouldResetToSplitFilterDefaults, string name, string tag, string folderUnlocalized, IStateChecker stateChecker, double defaultValue, IUnitsChecker unitsChecker, DefaultDoubleRangeChecker rangeChecker, DoubleFormatter formatter, bool requiresInstalledPersonality)
+        public static IRFmxAttribute CreateDoubleAttribute(AttributeAccessBehavior access, UpdateBehavior updateBehavior, int id, Dictionary<string, int> channelDimensionLookup, bool isInvalidatedBySelfCalibration, bool shouldResetToSplitFilterDefaults, string name, string tag, string folderUnlocalized, IStateChecker stateChecker, double defaultValue, IUnitsChecker unitsChecker, DefaultDoubleRangeChecker rangeChecker, DoubleFormatter formatter, bool requiresInstalledPersonality)
         {
-            return new RFmxAttribute(IsSettable(accessir), new[] { id }, channelDimensionLookup, name, tag, folderUnlocalized, stateChecker, defaultValue, unitsChecker, rangeChecker, formatter);
+            return new RFmxAttribute(IsSettable(access), new[] { id }, channelDimensionLookup, name, tag, folderUnlocalized, stateChecker, defaultValue, unitsChecker, rangeChecker, formatter);
         }
 
-        public static IRFmxAttribute CreateDoubleAttribute(AttributeAccessBehavior accessir, UpdateBehavior updateBehavior, int id, Dictionary<string, int> channelDimensionLookup, bool isInvalidatedBySelfCalibration, bool shouldResetToSplitFilterDefaults, string name, string tag, string folderUnlocalized, IStateChecker stateChecker, double defaultValue, IUnitsChecker unitsChecker, DefaultDoubleRangeChecker rangeChecker, int digits, DoubleFormattingMode formattingMode, bool requiresInstalledPersonality)
+        public static IRFmxAttribute CreateDoubleAttribute(AttributeAccessBehavior access, UpdateBehavior updateBehavior, int id, Dictionary<string, int> channelDimensionLookup, bool isInvalidatedBySelfCalibration, bool shouldResetToSplitFilterDefaults, string name, string tag, string folderUnlocalized, IStateChecker stateChecker, double defaultValue, IUnitsChecker unitsChecker, DefaultDoubleRangeChecker rangeChecker, int digits, DoubleFormattingMode formattingMode, bool requiresInstalledPersonality)
         {
-            return CreateDoubleAttribute(accessir, updateBehavior, id, channelDimensionLookup, isInvalidatedBySelfCalibration, shouldResetToSplitFilterDefaults, name, tag, folderUnlocalized, stateChecker, defaultValue, unitsChecker, rangeChecker, new DoubleFormatter(digits, formattingMode), requiresInstalledPersonality);
+            return CreateDoubleAttribute(access, updateBehavior, id, channelDimensionLookup, isInvalidatedBySelfCalibration, shouldResetToSplitFilterDefaults, name, tag, folderUnlocalized, stateChecker, defaultValue, unitsChecker, rangeChecker, new DoubleFormatter(digits, formattingMode), requiresInstalledPersonality);
         }
 
         public static IRFmxAttribute CreateIntegerAttribute(AttributeAccess access, UpdateBehavior updateBehavior, int id, Dictionary<string, int> channelDimensionLookup, bool isSelectorStringRequired, bool isResettable, string displayName, string tag, string displayFolder, IStateChecker stateChecker, int defaultValue, IUnitsChecker unitsChecker, DefaultIntegerRangeChecker rangeChecker, bool requiresInstalledPersonality)
@@ -196,14 +196,14 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             return new RFmxAttribute(IsSettable(access), new[] { id }, channelDimensionLookup, displayName, tag, displayFolder, stateChecker, defaultValue, unitsChecker, rangeChecker);
         }
 
-        public static IRFmxAttribute CreateIntegerAttribute(AttributeAccessBehavior accessir, UpdateBehavior updateBehavior, int id, Dictionary<string, int> channelDimensionLookup, bool requiresInstalledPersonality, bool isInvalidatedBySelfCalibration, string name, string tag, string folderUnlocalized, IStateChecker stateChecker, int defaultValue, IUnitsChecker unitsChecker, DefaultIntegerRangeChecker rangeChecker)
+        public static IRFmxAttribute CreateIntegerAttribute(AttributeAccessBehavior access, UpdateBehavior updateBehavior, int id, Dictionary<string, int> channelDimensionLookup, bool requiresInstalledPersonality, bool isInvalidatedBySelfCalibration, string name, string tag, string folderUnlocalized, IStateChecker stateChecker, int defaultValue, IUnitsChecker unitsChecker, DefaultIntegerRangeChecker rangeChecker)
         {
-            return new RFmxAttribute(IsSettable(accessir), new[] { id }, channelDimensionLookup, name, tag, folderUnlocalized, stateChecker, defaultValue, unitsChecker, rangeChecker);
+            return new RFmxAttribute(IsSettable(access), new[] { id }, channelDimensionLookup, name, tag, folderUnlocalized, stateChecker, defaultValue, unitsChecker, rangeChecker);
         }
 
-        public static IRFmxAttribute CreateIntegerCoercibleAttribute(AttributeAccessBehavior accessir, UpdateBehavior updateBehavior, int id, Dictionary<string, int> channelDimensionLookup, bool requiresInstalledPersonality, bool isInvalidatedBySelfCalibration, string name, string tag, string folderUnlocalized, IStateChecker stateChecker, int defaultValue, IUnitsChecker unitsChecker, Range range, bool usesCustomGetValue)
+        public static IRFmxAttribute CreateIntegerCoercibleAttribute(AttributeAccessBehavior access, UpdateBehavior updateBehavior, int id, Dictionary<string, int> channelDimensionLookup, bool requiresInstalledPersonality, bool isInvalidatedBySelfCalibration, string name, string tag, string folderUnlocalized, IStateChecker stateChecker, int defaultValue, IUnitsChecker unitsChecker, Range range, bool usesCustomGetValue)
         {
-            return new RFmxAttribute(IsSettable(accessir), new[] { id }, channelDimensionLookup, name, tag, folderUnlocalized, stateChecker, defaultValue, unitsChecker, range);
+            return new RFmxAttribute(IsSettable(access), new[] { id }, channelDimensionLookup, name, tag, folderUnlocalized, stateChecker, defaultValue, unitsChecker, range);
         }
 
         public static IRFmxAttribute CreateIntegerCoercibleAttribute(AttributeAccess access, UpdateBehavior previousInstancesDependency, int id, Dictionary<string, int> channelDimensionLookup, bool isSelectorStringRequired, bool isResettable, string displayName, string displayDescription, string displayFolder, IStateChecker stateChecker, int defaultValue, IUnitsChecker unitsChecker, Range valueRange, bool shouldQueryValueRange)
@@ -211,9 +211,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             return new RFmxAttribute(IsSettable(access), new[] { id }, channelDimensionLookup, displayName, displayDescription, displayFolder, stateChecker, defaultValue, unitsChecker, valueRange);
         }
 
-        public static IRFmxAttribute CreateCumulativeIntegerAttribute(AttributeAccessBehavior accessir, UpdateBehavior updateBehavior, int[] ids, Dictionary<string, int> channelDimensionLookup, bool isInvalidatedBySelfCalibration, string name, string tag, string folderUnlocalized, IStateChecker stateChecker, int defaultValue)
+        public static IRFmxAttribute CreateCumulativeIntegerAttribute(AttributeAccessBehavior access, UpdateBehavior updateBehavior, int[] ids, Dictionary<string, int> channelDimensionLookup, bool isInvalidatedBySelfCalibration, string name, string tag, string folderUnlocalized, IStateChecker stateChecker, int defaultValue)
         {
-            return new RFmxAttribute(IsSettable(accessir), ids, channelDimensionLookup, name, tag, folderUnlocalized, stateChecker, defaultValue);
+            return new RFmxAttribute(IsSettable(access), ids, channelDimensionLookup, name, tag, folderUnlocalized, stateChecker, defaultValue);
         }
 
         public static IRFmxAttribute CreateCumulativeIntegerAttribute(AttributeAccess access, UpdateBehavior previousInstancesDependency, int[] ids, Dictionary<string, int> channelDimensionLookup, bool isResettableAttribute, string displayName, string displayDescription, string displayFolder, IStateChecker stateChecker, int defaultValue)
@@ -236,9 +236,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             return access == AttributeAccess.ReadWrite;
         }
 
-        private static bool IsSettable(AttributeAccessBehavior accessir)
+        private static bool IsSettable(AttributeAccessBehavior access)
         {
-            return accessir != AttributeAccessBehavior.Gettable;
+            return access != AttributeAccessBehavior.Gettable;
         }
 
         private static IDictionary<long, string> ToLookup<T>(Dictionary<T, string> enumeration)
