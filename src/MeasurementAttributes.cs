@@ -26,7 +26,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Acp.Internal
         {
             var result = new List<IDriverAttribute>();
 
-            result.Add(AttributeFactory.CreateMeasurementEnabledAttribute(AttributeAccess.ReadWrite, UpdateBehavior.Global, Measurement. MeasurementEnabledAttributeIdentifier, 3149824, new Dictionary<string, int>() { { "LTESignal", 0 }}, true, false, Measurement.MeasurementName, AttributeTag.Acp.ToString(), MeasurementFolder, new DefaultStateChecker(), true));
+            result.Add(AttributeFactory.CreateMeasurementEnabledAttribute(AttributeAccess.ReadWrite, UpdateBehavior.Global, Measurement.MeasurementEnabledAttributeIdentifier, 3149824, new Dictionary<string, int>() { { "LTESignal", 0 }}, true, false, Measurement.MeasurementName, AttributeTag.Acp.ToString(), MeasurementFolder, new DefaultStateChecker(), true));
             result.Add(AttributeFactory.CreateBooleanEnumAttribute(AttributeAccess.ReadWrite, UpdateBehavior.Global, 3149892, new Dictionary<string, int>() { { "LTESignal", 0 }}, true, false, "Configurable Number of Offsets Enabled", AttributeTag.ConfigurableNumberOfOffsetsEnabled.ToString(), MeasurementFolder, new DefaultStateChecker(), true, true));
             // Enum keys are the numeric values the driver stores. The strings are display labels
             // only, so the keys must not be renumbered.

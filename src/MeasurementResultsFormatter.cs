@@ -28,20 +28,20 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Acp.Internal
         /// Order sets the column order shown for each offset row; the lower and upper lists use the
         /// same header labels in the same order, so both sides line up.
         /// </summary>
-        private static readonly List<System.Tuple<string, string>> LowerOffsetAttributeList = new List<System.Tuple<string, string>>
+        private static readonly List<Tuple<string, string>> LowerOffsetAttributeList = new List<Tuple<string, string>>
          {
-             new System.Tuple<string,string>(AttributeTag.LTEACPFreqLowerOffset.ToString(), Strings.OffsetFrequencyColumnHeaderLabel),
-             new System.Tuple<string,string>(AttributeTag.LTEACPIntegrationBandwidthLower.ToString(), Strings.OffsetIntegrationBandWidthColumnHeaderLabel),
-             new System.Tuple<string,string>(AttributeTag.LTEACPAbsolutePowerLower.ToString(), Strings.OffsetAbsolutePowerColumnHeaderLabel),
-             new System.Tuple<string,string>(AttributeTag.LTEACPRelativePowerLower.ToString(), Strings.OffsetRelativePowerColumnHeaderLabel)
+             new Tuple<string,string>(AttributeTag.LTEACPFreqLowerOffset.ToString(), Strings.OffsetFrequencyColumnHeaderLabel),
+             new Tuple<string,string>(AttributeTag.LTEACPIntegrationBandwidthLower.ToString(), Strings.OffsetIntegrationBandWidthColumnHeaderLabel),
+             new Tuple<string,string>(AttributeTag.LTEACPAbsolutePowerLower.ToString(), Strings.OffsetAbsolutePowerColumnHeaderLabel),
+             new Tuple<string,string>(AttributeTag.LTEACPRelativePowerLower.ToString(), Strings.OffsetRelativePowerColumnHeaderLabel)
          };
 
-        private static readonly List<Tuple<string, string>> UpperOffsetAttributeList = new List<System.Tuple<string, string>>
+        private static readonly List<Tuple<string, string>> UpperOffsetAttributeList = new List<Tuple<string, string>>
          {
-             new System.Tuple<string,string>(AttributeTag.LTEACPFreqUpperOffset.ToString(), Strings.OffsetFrequencyColumnHeaderLabel),
-             new System.Tuple<string,string>(AttributeTag.LTEACPIntegrationBandwidthUpper.ToString(), Strings.OffsetIntegrationBandWidthColumnHeaderLabel),
-             new System.Tuple<string,string>(AttributeTag.LTEACPAbsolutePowerUpper.ToString(), Strings.OffsetAbsolutePowerColumnHeaderLabel),
-             new System.Tuple<string,string>(AttributeTag.LTEACPRelativePowerUpper.ToString(), Strings.OffsetRelativePowerColumnHeaderLabel)
+             new Tuple<string,string>(AttributeTag.LTEACPFreqUpperOffset.ToString(), Strings.OffsetFrequencyColumnHeaderLabel),
+             new Tuple<string,string>(AttributeTag.LTEACPIntegrationBandwidthUpper.ToString(), Strings.OffsetIntegrationBandWidthColumnHeaderLabel),
+             new Tuple<string,string>(AttributeTag.LTEACPAbsolutePowerUpper.ToString(), Strings.OffsetAbsolutePowerColumnHeaderLabel),
+             new Tuple<string,string>(AttributeTag.LTEACPRelativePowerUpper.ToString(), Strings.OffsetRelativePowerColumnHeaderLabel)
          };
 
         /// <summary>
