@@ -78,8 +78,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Acp.Internal
         {
             List<IDriverAttribute> instanceAttributes = CreateSubblockAttributes(index);
             List<IRepeatedAttributesCollection> instanceCollections = CreateSubblockRepeatedAttributesCollections(parent, index);
-            IRepeatedAttributeGroup instance = RepeatedAttributeGroupFactory.CreateRepeatedAttributeGroup(instanceAttributes, instanceCollections);
-            return instance;
+            return RepeatedAttributeGroupFactory.CreateRepeatedAttributeGroup(instanceAttributes, instanceCollections);
         }
 
         /// <summary>
@@ -96,8 +95,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Acp.Internal
             List<IDriverAttribute> instanceAttributes = CreateCarrierAttributes(parent.IndexAttribute, index);
             // Carriers have no nested collections, so the list is created empty with capacity 0.
             List<IRepeatedAttributesCollection> instanceCollections = new List<IRepeatedAttributesCollection>(0);
-            IRepeatedAttributeGroup instance = RepeatedAttributeGroupFactory.CreateRepeatedAttributeGroup(instanceAttributes, instanceCollections);
-            return instance;
+            return RepeatedAttributeGroupFactory.CreateRepeatedAttributeGroup(instanceAttributes, instanceCollections);
         }
 
         /// <summary>
@@ -112,8 +110,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Acp.Internal
             // the parent's selector.
             List<IDriverAttribute> instanceAttributes = CreateOffsetAttributes(parent.IndexAttribute, index);
             List<IRepeatedAttributesCollection> instanceCollections = new List<IRepeatedAttributesCollection>(0);
-            IRepeatedAttributeGroup instance = RepeatedAttributeGroupFactory.CreateRepeatedAttributeGroup(instanceAttributes, instanceCollections);
-            return instance;
+            return RepeatedAttributeGroupFactory.CreateRepeatedAttributeGroup(instanceAttributes, instanceCollections);
         }
 
         private static List<IDriverAttribute> CreateSubblockAttributes(int index)

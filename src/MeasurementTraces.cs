@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using NationalInstruments.InstrumentFramework.RFmx.RFSigAn;
 using NationalInstruments.InstrumentFramework.RFSigAn;
 using NationalInstruments.InstrumentFramework.RFSigAn.Resources;
@@ -51,8 +50,6 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Acp.Internal
 
         public static IEnumerable<ITrace> CreateMeasurementTraces(IEnumerable<IDriverAttribute> modeAttributes, IEnumerable<IRepeatedAttributesCollection> modeRepeatedAttributesCollections, IMarkerCollection modeMarkerCollection)
         {
-            IEnumerable<IRFmxAttribute> modeRFmxAttributes = modeAttributes.Cast<IRFmxAttribute>();
-
             List<ITrace> traces = new List<ITrace>();
 
             // The trace is shown only when both the measurement and its trace are enabled; the -1L
