@@ -15,7 +15,7 @@ namespace LteAcp.Tests
         private readonly Host host = new Host();
 
         [Fact]
-        public void J1SettingsTakeGoodValuesAndRejectBadOnes()
+        public void SettingsTakeGoodValuesAndRejectBadOnes()
         {
             IDriverAttribute rbw = host.Shown().Attributes.Values.Single(attribute => attribute.Name == "RBW");
             Assert.Equal("30 kHz", rbw.GetDisplayValue(host.Shown().Attributes));
@@ -28,7 +28,7 @@ namespace LteAcp.Tests
         }
 
         [Fact]
-        public void J2SubblockOffsetsNumberItsEutraUtraAndGsmCounts()
+        public void SubblockOffsetsNumberItsEutraUtraAndGsmCounts()
         {
             host.Apply("Number of Subblocks", "2");
             host.Apply("Subblock Index", "1");
@@ -45,7 +45,7 @@ namespace LteAcp.Tests
         }
 
         [Fact]
-        public void J3TotalAggregatedPowerIsReadInThePowerUnitsChosen()
+        public void TotalAggregatedPowerIsReadInThePowerUnitsChosen()
         {
             IDriverAttribute power = host.Measurement.Results.Single();
             Assert.True(double.IsNaN((double)power.Value));
@@ -59,7 +59,7 @@ namespace LteAcp.Tests
         }
 
         [Fact]
-        public void J4ResultsLandInTheirSubblockCarrierAndOffset()
+        public void ResultsLandInTheirSubblockCarrierAndOffset()
         {
             host.Session.Replay(new[]
             {
@@ -85,7 +85,7 @@ namespace LteAcp.Tests
         }
 
         [Fact]
-        public void J5OffsetColumnsResolveToTheOffsetResults()
+        public void OffsetColumnsResolveToTheOffsetResults()
         {
             BaseMeasurementResultsFormatter formatter = host.Measurement.ResultsFormatter;
             IRepeatedAttributeGroup offset = host.Measurement.ResultsCollections.Single().Instances[0].Collections[1].Instances[0];
@@ -96,7 +96,7 @@ namespace LteAcp.Tests
         }
 
         [Fact]
-        public void J6TraceFetchesTheSpectrumAndOneAbsolutePowerTracePerCarrierAndOffset()
+        public void TraceFetchesTheSpectrumAndOneAbsolutePowerTracePerCarrierAndOffset()
         {
             ITrace trace = host.Traces.Single();
             host.Apply("Number of EUTRA Offsets", "2");
@@ -114,7 +114,7 @@ namespace LteAcp.Tests
         }
 
         [Fact]
-        public void J7PanelShowsTheSettingsItsTagsName()
+        public void PanelShowsTheSettingsItsTagsName()
         {
             (Dictionary<string, IDriverAttribute> attributes, Dictionary<string, IRepeatedAttributesCollection> collections) = host.Shown();
 
